@@ -101,9 +101,10 @@ public class PlumberControl : MonoBehaviour
     /// </summary>
     private void OnCollisionEnter(Collision collision)
     {
-        if (collision.gameObject.tag.Equals("MadamePlayer"))
+        if (enabled && collision.gameObject.tag.Equals("MadamePlayer"))
         {
             GameManager.GetInstance().MadameTouched();
+            OnStopRepair();
             enabled = false;
         }
     }
@@ -124,6 +125,7 @@ public class PlumberControl : MonoBehaviour
         // overlapped.
         if (collision.gameObject.GetComponent<RepairObject>())
         {
+            OnStopRepair();
             nearObjectToRepair = null;
             isRepairing = false;
         }
