@@ -77,6 +77,7 @@ public class PlumberControl : MonoBehaviour
             plumberAnimator.SetBool("repair", true);
             nearObjectToRepair.Repair();
             isRepairing = true;
+            plumberRigidbody.velocity = Vector3.zero;
             fixSprite.SetActive(true);
 
         }

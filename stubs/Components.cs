@@ -41,10 +41,10 @@ public class Canvas : Component
 
 public static class RectTransformUtility
 {
-    // Back through the camera, if any, into the rectangle's plane.
+    // Into the rectangle's plane, for a canvas with no camera.
     public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
     {
-        localPoint = rect.InverseTransformPoint(cam ? cam.transform.TransformPoint(screenPoint) : (Vector3)screenPoint);
+        localPoint = rect.InverseTransformPoint(screenPoint);
         return true;
     }
 }

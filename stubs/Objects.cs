@@ -75,7 +75,7 @@ public class GameObject : Object
     public bool activeSelf { get; private set; } = true;
     public bool activeInHierarchy => activeSelf && (!transform.parent || transform.parent.gameObject.activeInHierarchy);
 
-    public GameObject(string name = "New Game Object", params Type[] types)
+    public GameObject(string name, params Type[] types)
     {
         this.name = name;
         transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
