@@ -125,7 +125,8 @@ public class JobTests
         Level.Play("2 J1Horizontal=1 J2Horizontal=-1");
         Level.Play("4.2 J1Fire1=1 J2Vertical=1");
         Assert.True(Level.LoserText.gameObject.activeSelf);
-        Assert.False(Plumber().enabled || Level.Pipes[0].completed >= 1);
+        Assert.False(Plumber().enabled);
+        Assert.True(Level.Pipes[0].completed < 1);
         MenuLoadsBetween("5.2", "0.2");
     }
 
